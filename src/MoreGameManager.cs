@@ -80,8 +80,8 @@ public class MoreGameManager : MonoBehaviour
                 JsonData jsonData = JsonMapper.ToObject(downloadWWW.text);
 
                 string deny_appid = (string)jsonData["DENY_APPID"];
-                // DENY_APPID is a '|'-separated list; a match disposes the request and stops the
-                // loop but does not stop the parsing below.
+                // DENY_APPID is a '|'-separated list; a match disposes the request, which skips the
+                // parsing below.
                 string[] denyAppids = deny_appid.Split('|');
 
                 foreach (string denyAppid in denyAppids)
@@ -94,7 +94,7 @@ public class MoreGameManager : MonoBehaviour
                     }
                 }
 
-                if(true)
+                if (downloadWWW != null)
                 {
                     // RATE acts as a percentage-like threshold; Random.Range(1, 100) gives 1..99,
                     // so RATE 30 shows the list on rolls 1..30, and RATE 99 or more always shows
