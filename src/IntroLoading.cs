@@ -167,9 +167,9 @@ public class IntroLoading : MonoBehaviour
                     // is kept.
                     for (int i = 0; i < jData["notilist"].Count; i++)
                     {
-                        string changeurl = (string)jData["notilist"][i]["id"];
+                        string packageId = (string)jData["notilist"][i]["id"];
                         GameManager.Instance.crossPromotionBannerImage_url = (string)jData["notilist"][i]["url"] + ".png";
-                        GameManager.Instance.crossPromotionBannerLink_url = "market://details?id=" + changeurl;
+                        GameManager.Instance.crossPromotionBannerLink_url = "market://details?id=" + packageId;
                     }
                 }
             }
@@ -321,7 +321,7 @@ public class IntroLoading : MonoBehaviour
     /// </summary>
     public void ShowSplash()
     {
-        if (!PlayNextMoive())
+        if (!PlayNextMovie())
         {
             StartCoroutine(StartLoading());
         }
@@ -331,7 +331,7 @@ public class IntroLoading : MonoBehaviour
     /// return 값은 다음 영상이 있는지 없는지
     /// </summary>
     /// <returns></returns>
-    bool PlayNextMoive()
+    bool PlayNextMovie()
     {
         // An index at or past the list end means no movie is left; the GUI camera is turned on
         // instead of the movie camera.
