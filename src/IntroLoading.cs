@@ -49,7 +49,7 @@ public class IntroLoading : MonoBehaviour
         introUIGroup.SetActive(false);
         initLoadingUIGroup.SetActive(false);
 
-        float aspect = (float)Screen.height / (float)Screen.width;
+        float aspect = (float)Screen.height / Screen.width;
 
         // Screens taller than 16:9 are narrowed to a 9:16 width at full height; e.g. height 2340
         // gives (2340/16)*9 = 146*9 = 1314 with integer division.
