@@ -80,9 +80,9 @@ public class MultiAIManager : MonoBehaviour
     {
         Vector3 targetPosition = Vector3.zero;
 
-        // Separate coin flips choose the sign of the X and the Y offset.
-        bool isPlusYUp = UnityEngine.Random.Range(0, 2) != 0;
+        // Separate coin flips choose the sign of the Y and the X offset.
         bool isPlusY = UnityEngine.Random.Range(0, 2) != 0;
+        bool isPlusX = UnityEngine.Random.Range(0, 2) != 0;
 
         float targetX = ai_12PointTargetCenter_x;
         float targetY = ai_12PointTargetCenter_y;
@@ -146,35 +146,35 @@ public class MultiAIManager : MonoBehaviour
             {
                 // Steps out from the 10-point centre: 8 moves two steps, e.g. X by 0.060 and Y by
                 // 0.100.
-                int tmpNo = 0;
+                int stepsFromCenter = 0;
                 if (targetNo == 8)
                 {
-                    tmpNo = 2;
+                    stepsFromCenter = 2;
                 }
                 else if (targetNo == 9)
                 {
-                    tmpNo = 1;
+                    stepsFromCenter = 1;
                 }
                 else if (targetNo == 10)
                 {
-                    tmpNo = 0;
+                    stepsFromCenter = 0;
                 }
 
+                if (isPlusX == true)
+                {
+                    targetX = ai_10PointTargetCenter_x + 0.030f * stepsFromCenter;
+                }
+                else
+                {
+                    targetX = ai_10PointTargetCenter_x - 0.030f * stepsFromCenter;
+                }
                 if (isPlusY == true)
                 {
-                    targetX = ai_10PointTargetCenter_x + 0.030f * tmpNo;
+                    targetY = ai_10PointTargetCenter_y + 0.050f * stepsFromCenter;
                 }
                 else
                 {
-                    targetX = ai_10PointTargetCenter_x - 0.030f * tmpNo;
-                }
-                if (isPlusYUp == true)
-                {
-                    targetY = ai_10PointTargetCenter_y + 0.050f * tmpNo;
-                }
-                else
-                {
-                    targetY = ai_10PointTargetCenter_y - 0.050f * tmpNo;
+                    targetY = ai_10PointTargetCenter_y - 0.050f * stepsFromCenter;
                 }
             }
         }
