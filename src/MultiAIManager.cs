@@ -231,7 +231,7 @@ public class MultiAIManager : MonoBehaviour
     {
         // This texture is loaded but not returned; the result is one of ten random icons, icon_0
         // to icon_9.
-        Texture2D AIPLayerIconTexture = Common.ResourceLoad("Graphics/Texture/man_icon_red", FileType.prefab) as Texture2D;
+        Common.ResourceLoad("Graphics/Texture/man_icon_red", FileType.prefab);
 
         return Common.ResourceLoad("Graphics/Texture/GooglePlayerIcon/icon_" + UnityEngine.Random.Range(0, 10), FileType.prefab) as Texture2D;
     }
