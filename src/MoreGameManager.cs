@@ -124,8 +124,8 @@ public class MoreGameManager : MonoBehaviour
                             if (((string)jsonData["PACKAGE"][idx]["iOS_APPID"]) == "1216518974")
                                 continue;
 
-                            bool isOk = false;
-                            bool isNo = false;
+                            bool isAllowed = false;
+                            bool isDenied = false;
 
                             // Splitting "KR|JP" gives {"KR","JP"}; empty pieces from an empty
                             // field or a trailing '|' are ignored below.
@@ -139,13 +139,13 @@ public class MoreGameManager : MonoBehaviour
 
                                 if (allowContryCodes[allowContryCodeIdx] == Common.mainUserInfo.countryCode)
                                 {
-                                    isOk = true;
+                                    isAllowed = true;
                                 }
                             }
 
                             // An allow match overrides the deny list: the deny codes are only
                             // checked when the country is not allowed explicitly.
-                            if (isOk == false)
+                            if (isAllowed == false)
                             {
                                 for (int denyContryCodeIdx = 0; denyContryCodeIdx < denyContryCodes.Length; denyContryCodeIdx++)
                                 {
@@ -154,14 +154,14 @@ public class MoreGameManager : MonoBehaviour
 
                                     if (denyContryCodes[denyContryCodeIdx] == Common.mainUserInfo.countryCode)
                                     {
-                                        isNo = true;
+                                        isDenied = true;
                                     }
                                 }
                             }
 
                             // A package is kept unless its country is denied, so a country in
                             // neither list is included.
-                            if (isNo == false)
+                            if (isDenied == false)
                             {
 
                                 MoreGamePackage moreGamePackage = new MoreGamePackage();
